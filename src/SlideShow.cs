@@ -106,6 +106,7 @@ namespace PowerPointSlideShow
 
         private void Window_Closing(object sender, System.ComponentModel.CancelEventArgs e)
         {
+            StopKinect(k);
         }
 
         private void StopKinect(KinectSensor kinect)
@@ -403,6 +404,7 @@ namespace PowerPointSlideShow
             {
                 Dispatcher.BeginInvoke(new Action(() =>
                 {
+                    SendKeys.SendWait("{Esc}");
                 }));
             }
             else if (e.Result.Text == "つぎ")

@@ -80,6 +80,7 @@ namespace PowerPointSlideShow
 
         private void Window_Closing(object sender, System.ComponentModel.CancelEventArgs e) // 終了処理
         {
+            StopKinect(this.k);
         }
 
         private void StopKinect(KinectSensor kinect) // Kinect終了処理
