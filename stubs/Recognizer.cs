@@ -55,13 +55,14 @@ namespace Microsoft.Samples.Kinect.SwipeGestureRecognizer
             }
 
             Skeleton skeleton = skeletons.FirstOrDefault(s => s.TrackingState == SkeletonTrackingState.Tracked);
-            if (skeleton == null || skeleton.Joints[JointType.HandRight].TrackingState != JointTrackingState.Tracked)
+            Joint rightHand = skeleton == null ? default(Joint) : skeleton.Joints[JointType.HandRight];
+            if (rightHand.TrackingState != JointTrackingState.Tracked)
             {
                 positions.Clear();
                 return;
             }
 
-            SkeletonPoint hand = skeleton.Joints[JointType.HandRight].Position;
+            SkeletonPoint hand = rightHand.Position;
             positions.Add(hand);
             if (positions.Count > WindowFrames)
             {
