@@ -204,9 +204,8 @@ namespace PowerPointSlideShow
                         if (sk.TrackingState == SkeletonTrackingState.Tracked)
                         {
                             skeletonFlag = true;
-                            // Called once per tracked skeleton, so two tracked people feed the
-                            // recognizer twice in one frame.
                             this.activeRecognizer.Recognize(sender, frame, skeletons);
+                            break;
                         }
                     }
                 }
@@ -376,7 +375,7 @@ namespace PowerPointSlideShow
 
         private void SreSpeechHypothesized(object sender, SpeechHypothesizedEventArgs e)
         {
-            System.Diagnostics.Trace.Write("\rSpeech Hypothesized: \t{0}", e.Result.Text);
+            System.Diagnostics.Trace.Write("\rSpeech Hypothesized: \t" + e.Result.Text);
         }
 
         private void SreSpeechRecognized(object sender, SpeechRecognizedEventArgs e)
@@ -389,7 +388,7 @@ namespace PowerPointSlideShow
                 return;
             }
 
-            System.Diagnostics.Trace.WriteLine("\nSpeech Recognized, confidence: " + e.Result.Confidence + ": \t{0}", e.Result.Text);
+            System.Diagnostics.Trace.WriteLine("\nSpeech Recognized, confidence: " + e.Result.Confidence + ": \t" + e.Result.Text);
 
             if (e.Result.Text == "はじめ")
             {
@@ -504,8 +503,7 @@ namespace PowerPointSlideShow
             {
                 Dispatcher.BeginInvoke(new Action(() =>
                 {
-                    // Each utterance adds another subscription. Saying it twice runs k_Mouse twice
-                    // per frame, and one "もどる" removes only one of them.
+                    k.SkeletonFrameReady -= k_Mouse;
                     k.SkeletonFrameReady += k_Mouse;
                 }));
             }

@@ -167,6 +167,7 @@ namespace PowerPointSlideShow
                         {
                             skeletonFlag = true; // 人間認識フラグオン
                             this.activeRecognizer.Recognize(sender, skeletonFrame, this.skeletons); // Gestureによるジェスチャーを認識               
+                            break;
                         }
                     }
                 }
@@ -314,7 +315,7 @@ namespace PowerPointSlideShow
 
         private void SreSpeechHypothesized(object sender, SpeechHypothesizedEventArgs e)
         {
-            Trace.Write("\rSpeech Hypothesized: \t{0}", e.Result.Text); // 途中経過
+            Trace.Write("\rSpeech Hypothesized: \t" + e.Result.Text); // 途中経過
         }
 
         private void SreSpeechRecognized(object sender, SpeechRecognizedEventArgs e) // 認識成功時
@@ -325,7 +326,7 @@ namespace PowerPointSlideShow
                 return;
             }
 
-            Trace.WriteLine("\nSpeech Recognized, confidence: " + e.Result.Confidence + ": \t{0}", e.Result.Text); // 認識確度の高い語句
+            Trace.WriteLine("\nSpeech Recognized, confidence: " + e.Result.Confidence + ": \t" + e.Result.Text); // 認識確度の高い語句
 
             if (e.Result.Text == "Start")
             {
@@ -432,6 +433,7 @@ namespace PowerPointSlideShow
             {
                 Dispatcher.BeginInvoke(new Action(() =>
                 {
+                    k.SkeletonFrameReady -= k_Mouse;
                     k.SkeletonFrameReady += k_Mouse;
                 }));
             }

@@ -38,8 +38,8 @@ namespace Microsoft.Samples.Kinect.SwipeGestureRecognizer
         public event EventHandler SwipeLeftDetected;
 
         /// <summary>
-        /// The windows call this once per tracked skeleton, and again with the old array when a
-        /// frame can't be opened: an array already seen brings no new position.
+        /// The windows call this again with the old array when a frame can't be opened: an array
+        /// already seen brings no new position.
         /// </summary>
         public void Recognize(object sender, SkeletonFrame frame, Skeleton[] skeletons)
         {
