@@ -168,17 +168,17 @@ namespace PowerPointSlideShow
             {
                 if (imageFrame != null)
                 {
-                    // Holds the frame width in pixels. The row length passed to WritePixels is
-                    // width times 4, so 640 * 4 = 2560 bytes.
-                    Int32 stride = imageFrame.Width;
-                    Int32 widths = imageFrame.Height;
+                    // The row length passed to WritePixels is width times 4, so 640 * 4 = 2560
+                    // bytes.
+                    Int32 width = imageFrame.Width;
+                    Int32 height = imageFrame.Height;
 
                     // Overwrites the shared buffer every frame. Its length came from
                     // FramePixelDataLength.
                     imageFrame.CopyPixelDataTo(pixelBuffer);
-                    Int32Rect region = new Int32Rect(0, 0, stride, widths);
+                    Int32Rect region = new Int32Rect(0, 0, width, height);
 
-                    bmpBuffer.WritePixels(region, pixelBuffer, stride * Bgr32BytesPerPixel, 0);
+                    bmpBuffer.WritePixels(region, pixelBuffer, width * Bgr32BytesPerPixel, 0);
                 }
             }
         }
