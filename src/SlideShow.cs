@@ -225,20 +225,20 @@ namespace PowerPointSlideShow
                     var skeleton = frame.GetFirstTrackedSkeleton();
                     if (skeleton != null && skeleton.TrackingState == SkeletonTrackingState.Tracked)
                     {
-                        Joint RightHand = skeleton.Joints[JointType.HandRight];
-                        if (RightHand.TrackingState == JointTrackingState.Tracked)
+                        Joint rightHand = skeleton.Joints[JointType.HandRight];
+                        if (rightHand.TrackingState == JointTrackingState.Tracked)
                         {
                             // 座標の変換
-                            var point = k.MapSkeletonPointToColor(RightHand.Position, k.ColorStream.Format);
+                            var point = k.MapSkeletonPointToColor(rightHand.Position, k.ColorStream.Format);
                             // Always the first entry of AllScreens.
-                            var screens = Screen.AllScreens[0];
+                            var screen = Screen.AllScreens[0];
 
                             // 取り出した座標を画面の座標に補正する。
-                            point.X = (point.X * screens.Bounds.Width / k.ColorStream.FrameWidth) * 2;
-                            point.Y = (point.Y * screens.Bounds.Height / k.ColorStream.FrameHeight) * 2;
+                            point.X = (point.X * screen.Bounds.Width / k.ColorStream.FrameWidth) * 2;
+                            point.Y = (point.Y * screen.Bounds.Height / k.ColorStream.FrameHeight) * 2;
 
                             // マウスをカーソル先へ移動させる。
-                            SendInput.MouseMove(point.X, point.Y, screens);
+                            SendInput.MouseMove(point.X, point.Y, screen);
                         }
                     }
                 }
