@@ -129,12 +129,12 @@ namespace PowerPointSlideShow
         {
             if (flag)
             {
-                ellipse1.Fill = new SolidColorBrush(Color.FromRgb((byte)0x00, (byte)0xff, (byte)0x00));
+                ellipse1.Fill = new SolidColorBrush(Color.FromRgb(0x00, 0xff, 0x00));
                 flag = false;
             }
             else
             {
-                ellipse1.Fill = new SolidColorBrush(Color.FromRgb((byte)0x00, (byte)0x00, (byte)0x00));
+                ellipse1.Fill = new SolidColorBrush(Color.FromRgb(0x00, 0x00, 0x00));
             }
             return flag;
         }
@@ -149,14 +149,14 @@ namespace PowerPointSlideShow
             {
                 // Keys go to whichever window has focus.
                 SendKeys.SendWait("{Right}");
-                ellipse1.Fill = new SolidColorBrush(Color.FromRgb((byte)0xff, (byte)0x00, (byte)0x00));
+                ellipse1.Fill = new SolidColorBrush(Color.FromRgb(0xff, 0x00, 0x00));
             };
 
             // 右手が左Swipeでの処理
             recognizer.SwipeLeftDetected += (s, e) =>
             {
                 SendKeys.SendWait("{Left}");
-                ellipse1.Fill = new SolidColorBrush(Color.FromRgb((byte)0x00, (byte)0x00, (byte)0xff));
+                ellipse1.Fill = new SolidColorBrush(Color.FromRgb(0x00, 0x00, 0xff));
             };
 
             return recognizer;
@@ -411,7 +411,7 @@ namespace PowerPointSlideShow
                 Dispatcher.BeginInvoke(new Action(() =>
                 {
                     SendKeys.SendWait("{Right}");
-                    ellipse1.Fill = new SolidColorBrush(Color.FromRgb((byte)0xcc, (byte)0x00, (byte)0x00));
+                    ellipse1.Fill = new SolidColorBrush(Color.FromRgb(0xcc, 0x00, 0x00));
                 }));
             }
             else if (e.Result.Text == "まえ")
@@ -419,7 +419,7 @@ namespace PowerPointSlideShow
                 Dispatcher.BeginInvoke(new Action(() =>
                 {
                     SendKeys.SendWait("{Left}");
-                    ellipse1.Fill = new SolidColorBrush(Color.FromRgb((byte)0x00, (byte)0x00, (byte)0xff));
+                    ellipse1.Fill = new SolidColorBrush(Color.FromRgb(0x00, 0x00, 0xff));
                 }));
             }
             else if (e.Result.Text == "くろ")
