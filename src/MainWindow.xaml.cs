@@ -41,14 +41,14 @@ namespace PowerPointSlideShow
 
         private void MenuItem_Click(object sender, RoutedEventArgs e)
         {
-            How gesturePage = new How();
-            gesturePage.Show();
+            How howPage = new How();
+            howPage.Show();
         }
 
         private void MenuItem_Click_1(object sender, RoutedEventArgs e)
         {
-            How2 gesturePage = new How2();
-            gesturePage.Show();
+            How2 how2Page = new How2();
+            how2Page.Show();
         }
 
        
